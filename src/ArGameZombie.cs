@@ -179,9 +179,7 @@ public class ArGameZombie : MonoBehaviour
         UISceneCommonView.m_UISceneCommonView.KilledCount_Update((int)killNum);
         UpdateScore();
 
-        // The win check reads KillZombienum, which this class never increases; only killNum goes
-        // up here.
-        if (KillZombienum >= 30)
+        if (killNum >= 30)
         {
             print("Success");
             UISceneCommonView.m_UISceneCommonView.LevelOverView_Show(true, score);

@@ -192,13 +192,11 @@ public class DefensiveTowerGameManager : MonoBehaviour
             /// <summary>
             /// BOSS的生成（几个波数生成一次）
             /// </summary>
-            if (_monsterDegree == WaveNum - 1 && WaveNum == 5 || WaveNum == 10 || WaveNum == 15 || WaveNum == 20)
+            if (_monsterDegree == WaveNum - 1 && (WaveNum == 5 || WaveNum == 10 || WaveNum == 15 || WaveNum == 20))
             {
                 int _bossPointDegree = Random.Range(0, BossPostion.Length);
-                GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[Random.Range(0, BossPostion.Length)].position, Quaternion.identity);
-                // The index is drawn from BossPostion's length but used on MonsterCreat, so
-                // MonsterCreat needs at least that many entries.
-                GameObject _monsterBossEff = Instantiate(MonsterEff[1], MonsterCreat[_bossPointDegree].position, Quaternion.identity);
+                GameObject boss = Instantiate(BossMonster[Random.Range(0, BossMonster.Length)], BossPostion[_bossPointDegree].position, Quaternion.identity);
+                GameObject _monsterBossEff = Instantiate(MonsterEff[1], BossPostion[_bossPointDegree].position, Quaternion.identity);
                 // This fill is read from the prefab's HP before SetMonsterHP overwrites it.
                 BossHp.fillAmount = boss.GetComponent<Moveing>().MonsterHP;
                 // Boss attack is 300 + 200n and HP is 10n, e.g. tick 4 → attack 1100, HP 40.
@@ -206,11 +204,11 @@ public class DefensiveTowerGameManager : MonoBehaviour
                 boss.GetComponent<Moveing>().SetMonsterHP(_monsterDegree * 10);
                 Destroy(_monsterBossEff, 2);
             }
-            // The wave ends after WaveNum ticks. CancelInvoke stops every pending Invoke on this
-            // component, including the skill closers and WhichTrue.
+            // The wave ends after WaveNum ticks; only the spawning stops, the skill closers and
+            // WhichTrue stay queued.
             if (_monsterDegree == WaveNum)
             {
-                CancelInvoke();
+                CancelInvoke("JustCreat");
                 _monsterDegree = 0;
             }
 
@@ -350,9 +348,14 @@ public class DefensiveTowerGameManager : MonoBehaviour
             /// 
             /// 音效提示
             /// </summary>
-            if (WaveAdd)
+            // Clearing wave 20 ends the level with the success panel.
+            if (WaveAdd && WaveNum > 20)
             {
-                // Number covers indexes 0–20, so a WaveNum above 20 throws here.
+                IsOver = true;
+                WhichTrue();
+            }
+            else if (WaveAdd)
+            {
                 CheckPoint.text = "第  " + Number[WaveNum] + "  波";
 
                 // After 3 s the Delay flag is raised again and the timer is reset for the next

@@ -395,13 +395,14 @@ public class PlayerController : MonoBehaviour {
 
         if (gun_type==GUN_TYPE.smallgun)
         {
-            // Firing is refused when small-gun ammo is empty, though this method never lowers the
-            // count.
+            // Firing is refused when small-gun ammo is empty; each shot uses one round.
             if (firstAmmo_cur <= 0)
             {
                 AudioPlayController.audioManager.PlayAudio(3);
                 return;
             }
+            firstAmmo_cur--;
+            UpdateAmmo();
         }
         else
         {

@@ -30,7 +30,7 @@ public class RawImageAnimation : MonoBehaviour
     /// <summary>
     /// 是否在播放动画。
     /// </summary>
-    public bool Playing { get { return playing; } }
+    public bool Playing { get { return isAllowPlay; } }
 
     /// <summary>
     /// 动画播放到第几章底图了

@@ -26,7 +26,7 @@ public class TK_WavesView : MonoBehaviour
         var returnValue = rawImageAnimations[0];
         for (int i = 0; i < rawImageAnimations.Length; i++)
         {
-            if (rawImageAnimations[i].Playing)
+            if (!rawImageAnimations[i].Playing)
             {
                 return rawImageAnimations[i];
             }
