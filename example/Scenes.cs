@@ -429,7 +429,7 @@ public static class Scenes
         var ugui = Obj("UGUICamera", Vector3.zero).AddComponent<Camera>();
         ugui.orthographic = true;
         ugui.gameObject.AddComponent<UGUICamera>();
-        Obj("NGUICamera", Vector3.zero).AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+        ugui.gameObject.AddComponent<UICamera>();
 
         var ctrlGo = Obj("SceneCtrl", Vector3.zero);
         var ctrl = ctrlGo.AddComponent<TkswzSceneCtrl>();

@@ -434,11 +434,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         public Vector3 position
         {
             get { return parent == null ? localPosition : parent.position + parent.rotation * localPosition; }

@@ -15,7 +15,10 @@ namespace UnityEngine.UI
 {
     public class Image : Behaviour
     {
-        public float fillAmount = 1f;
+        private float fill = 1f;
+
+        /// <summary>Kept between 0 and 1.</summary>
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public class Text : Behaviour
@@ -31,7 +34,6 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
     }
 
     public abstract class BaseMeshEffect : MonoBehaviour
