@@ -55,22 +55,25 @@ public static class Scenes
         return new GameObject(name).AsPrefab();
     }
 
-    private static Collider Sphere(GameObject go, float radius)
+    private static void Sphere(GameObject go, float radius)
     {
-        var c = go.AddComponent<Collider>();
-        c.radius = radius;
-        return c;
+        go.AddComponent<Collider>().radius = radius;
     }
 
     /// <summary>Sets a serialized field, private or not, as the scene file does.</summary>
     public static void Wire(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        Field(target, field).SetValue(target, value);
     }
 
     public static object Read(object target, string field)
     {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        return Field(target, field).GetValue(target);
+    }
+
+    private static FieldInfo Field(object target, string field)
+    {
+        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
     }
 
     private static AudioClip[] Clips(params string[] names)
@@ -182,8 +185,7 @@ public static class Scenes
     /// <summary>A perspective main camera at the position, facing +z.</summary>
     private static Camera MainCamera(Vector3 position, Transform parent = null)
     {
-        var cam = Obj("MainCamera", position, parent, "MainCamera").AddComponent<Camera>();
-        return cam;
+        return Obj("MainCamera", position, parent, "MainCamera").AddComponent<Camera>();
     }
 
     private static GameObject Monster(string name, int id, GameObject attackPrefab, Material shuijing, GameObject effAim)

@@ -39,9 +39,8 @@ public class JJBulletPlayer : MonoBehaviour
             transform.Translate(Vector3.forward * step);
             return;
         }
-        float distance = Vector3.Distance(transform.position, point);
-        transform.position = distance <= step ? point : transform.position + (point - transform.position).normalized * step;
-        arrived = distance <= step;
+        arrived = Vector3.Distance(transform.position, point) <= step;
+        transform.position = Vector3.MoveTowards(transform.position, point, step);
     }
 
     private void OnTriggerEnter(Collider other)

@@ -14,7 +14,7 @@ public class JJEnemyController : MonoBehaviour
     private float shootTimer;
     private bool isDeath;
 
-    private void Start()
+    private void Awake()
     {
         anim = GetComponent<Animator>();
     }
@@ -67,7 +67,7 @@ public class JJEnemyController : MonoBehaviour
     private void Die()
     {
         isDeath = true;
-        GetComponent<Animator>().SetTrigger("Die");
+        anim.SetTrigger("Die");
         Invoke("DieDown", dieTime);
     }
 

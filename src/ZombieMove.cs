@@ -33,14 +33,13 @@ public class ZombieMove : MonoBehaviour
         if (pathIndex < path.Length)
         {
             Vector3 target = path[pathIndex].position;
-            Vector3 way = target - transform.position;
             float step = speed * Time.deltaTime;
             transform.LookAt(target);
-            transform.position = way.magnitude <= step ? target : transform.position + way.normalized * step;
-            if (way.magnitude <= step)
+            if (Vector3.Distance(transform.position, target) <= step)
             {
                 pathIndex++;
             }
+            transform.position = Vector3.MoveTowards(transform.position, target, step);
             return;
         }
         // 走到路径终点后攻击玩家

@@ -17,14 +17,12 @@ namespace UnityEngine.AI
 
         private void Update()
         {
-            Vector3 way = destination - transform.position;
-            float step = speed * Time.deltaTime;
-            if (!hasDestination || way.magnitude < 1e-3f)
+            if (!hasDestination || Vector3.Distance(destination, transform.position) < 1e-3f)
             {
                 return;
             }
             transform.LookAt(destination);
-            transform.position = way.magnitude <= step ? destination : transform.position + way.normalized * step;
+            transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
         }
     }
 

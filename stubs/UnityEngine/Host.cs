@@ -95,7 +95,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Input.NextFrame();
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (!mb.started && Live(mb))
                 {
@@ -133,31 +133,12 @@ namespace UnityEngine
 
         private static bool Live(MonoBehaviour mb)
         {
-            return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy;
-        }
-
-        private static List<MonoBehaviour> Behaviours()
-        {
-            var list = new List<MonoBehaviour>();
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component c in go.components)
-                    {
-                        if (c is MonoBehaviour mb)
-                        {
-                            list.Add(mb);
-                        }
-                    }
-                }
-            }
-            return list;
+            return !mb.destroyed && mb.isActiveAndEnabled;
         }
 
         private static void Each(string method)
         {
-            foreach (MonoBehaviour mb in Behaviours())
+            foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>())
             {
                 if (mb.started && Live(mb))
                 {

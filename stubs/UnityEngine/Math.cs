@@ -86,6 +86,13 @@ namespace UnityEngine
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
 
+        /// <summary>Moves from current toward target by at most maxDistanceDelta, stopping on it.</summary>
+        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+        {
+            Vector3 way = target - current;
+            return way.magnitude <= maxDistanceDelta ? target : current + way.normalized * maxDistanceDelta;
+        }
+
         /// <summary>The angle in degrees between two directions.</summary>
         public static float Angle(Vector3 from, Vector3 to)
         {

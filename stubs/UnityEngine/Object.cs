@@ -83,15 +83,9 @@ namespace UnityEngine
                     {
                         f.SetValue(c, mapped);
                     }
-                    else if (v is Array array)
+                    else if (v is Array || v is ICollection && v.GetType().IsGenericType && v.GetType().Namespace == "System.Collections.Generic")
                     {
-                        var copy = (IList)array.Clone();
-                        MapItems(copy, map);
-                        f.SetValue(c, copy);
-                    }
-                    else if (v is ICollection && v.GetType().IsGenericType && v.GetType().Namespace == "System.Collections.Generic")
-                    {
-                        object copy = Activator.CreateInstance(v.GetType(), v);
+                        object copy = v is Array array ? array.Clone() : Activator.CreateInstance(v.GetType(), v);
                         if (copy is IList list)
                         {
                             MapItems(list, map);
@@ -150,7 +144,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public int layer;
-        public override string name { get; set; }
         public Transform transform { get; private set; }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
@@ -280,19 +273,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            foreach (Transform child in transform.children)
-            {
-                if (found == null)
-                {
-                    found = child.gameObject.GetComponentInChildren<T>();
-                }
-            }
-            return found;
-        }
-
         public bool CompareTag(string tag)
         {
             return this.tag == tag;
@@ -343,11 +323,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>();
         }
 
         public bool CompareTag(string tag)
@@ -476,11 +451,6 @@ namespace UnityEngine
             {
                 rotation = Quaternion.LookRotation(dir);
             }
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
         }
 
         /// <summary>Moves along the object's own axes.</summary>

@@ -21,14 +21,19 @@ namespace UnityEngine
             touching.Clear();
         }
 
+        private static Collider[] Colliders()
+        {
+            return Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
+        }
+
         /// <summary>Nearest sphere on the mask's layers that the ray enters within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = ~0)
         {
             hitInfo = new RaycastHit();
             bool found = false;
-            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            foreach (Collider c in Colliders())
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+                if ((layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -53,7 +58,7 @@ namespace UnityEngine
         /// <summary>Sends OnTriggerEnter to both sides of each pair of spheres that began to overlap.</summary>
         internal static void Step()
         {
-            Collider[] all = Array.FindAll(Object.FindObjectsOfType<Collider>(), c => c.enabled);
+            Collider[] all = Colliders();
             var now = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < all.Length; i++)
             {
