@@ -37,6 +37,15 @@ public class StartTests : SceneTest
     }
 
     [Fact]
+    public void SceneRunsItsFirstFrameBeforeTheFirstInputLine()
+    {
+        Open("space");
+        Do("press SwitchGun");
+        Assert.True(MsZXController.zxController.gunModels[1].activeSelf);
+        Assert.InRange(Hud.switchGunSkillMask.fillAmount, 0.9f, 1f);
+    }
+
+    [Fact]
     public void HudSkillCooldownRefusesWhileCoolingAndCountsKills()
     {
         Open("zombie");

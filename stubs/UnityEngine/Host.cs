@@ -36,14 +36,15 @@ namespace UnityEngine
             public float repeat;
         }
 
-        /// <summary>Starts afresh at time 0 with the scene that build makes.</summary>
+        /// <summary>Starts afresh with the scene that build makes and runs its first frame, at time 0.</summary>
         public static void Open(Action build)
         {
-            Time.frameCount = 0;
+            Time.frameCount = -1;
             Input.Reset();
             Random.InitState(0);
             errors.Clear();
             Load(build);
+            Frame();
         }
 
         private static void Load(Action build)
