@@ -30,6 +30,7 @@ public class TowerAttack : MonoBehaviour
     private void Update()
     {
         timer += Time.deltaTime;
+        targets.RemoveAll(t => t == null || t.GetComponent<Moveing>().MonsterHP <= 0); // 只打还活着的怪物
         if (timer >= attackInterval && targets.Count > 0)
         {
             timer = 0;

@@ -99,6 +99,19 @@ public class TowerTests : SceneTest
     }
 
     [Fact]
+    public void SkillTowerTurnedOnBesideABodyFiresAtTheLiveMonsters()
+    {
+        Open("tower");
+        Do("wait 9");
+        Gm.MonsterClone[0].GetComponent<Moveing>().SetMonsterHP(0f);
+        Do("wait 0.1", "press BowTower");
+        Assert.True(Gm.ShowArrowTower.activeSelf);
+        Do("wait 5");
+        Assert.Empty(Gm.MonsterClone);
+        Assert.Equal(2, Gm.WaveNum);
+    }
+
+    [Fact]
     public void TowerHpZeroBreaksTheTowerAndShowsFailure()
     {
         Open("tower");
