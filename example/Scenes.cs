@@ -298,8 +298,8 @@ public static class Scenes
         gm.ArrowCooling = Ui("ArrowCooling").AddComponent<Image>();
         gm.ElerictCooling.fillAmount = gm.FireCooling.fillAmount = gm.ArrowCooling.fillAmount = 0f;
 
-        Open("tower", () => string.Format("wave {0} | tower HP {1:F0} (bar {2:F2}) | bullets {3} | monsters {4} | towers: electric {5}, fire {6}, arrow {7} | break effects {8} | \"{9}\"",
-            gm.WaveNum, gm.HeadTowerHp, gm.TowerHp.fillAmount, gm.Bulletnum, gm.MonsterClone.Count, On(gm.ShowElectricTower), On(gm.ShowFireTower), On(gm.ShowArrowTower), On(gm.BlueBreakEff), gm.CheckPoint.text));
+        Open("tower", () => string.Format("wave {0} | tower HP {1:F0} (bar {2:F2}) | bullets {3} | monsters {4} | towers: electric {5}, fire {6}, arrow {7} | break effects {8} | \"{9}\" | boss bar {10:F2}",
+            gm.WaveNum, gm.HeadTowerHp, gm.TowerHp.fillAmount, gm.Bulletnum, gm.MonsterClone.Count, On(gm.ShowElectricTower), On(gm.ShowFireTower), On(gm.ShowArrowTower), On(gm.BlueBreakEff), gm.CheckPoint.text, gm.BossHp.fillAmount));
     }
 
     private static GameObject PlayerBullet(string name, string tag, float radius)

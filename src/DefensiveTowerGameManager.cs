@@ -58,7 +58,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
     public AudioClip[] _audioList; //定义音乐列表
     public AudioSource _audio;     //获取父物体上挂载的音乐
     public Image BossHp;        //BossHpbar
-    private float Bosshp;
+    public float Bosshp;        //Boss当前血量，由Boss的Moveing每帧写入
 
 
     //子弹数量管理，射线检测判定
@@ -199,9 +199,9 @@ public class DefensiveTowerGameManager : MonoBehaviour
                 GameObject _monsterBossEff = Instantiate(MonsterEff[1], BossPostion[_bossPointDegree].position, Quaternion.identity);
                 // This fill is read from the prefab's HP before SetMonsterHP overwrites it.
                 BossHp.fillAmount = boss.GetComponent<Moveing>().MonsterHP;
-                // Boss attack is 300 + 200n and HP is 10n, e.g. tick 4 → attack 1100, HP 40.
+                // Boss attack is 300 + 200n, e.g. tick 4 → 1100; HP is _BossHp, 500 plus 200 on waves 10, 15 and 20.
                 boss.GetComponent<Moveing>().SetmonsterAttack(300 + _monsterDegree * 200);
-                boss.GetComponent<Moveing>().SetMonsterHP(_monsterDegree * 10);
+                boss.GetComponent<Moveing>().SetMonsterHP(_BossHp);
                 Destroy(_monsterBossEff, 2);
             }
             // The wave ends after WaveNum ticks; only the spawning stops, the skill closers and

@@ -63,6 +63,11 @@ public class Moveing : MonoBehaviour
         {
             _MonsterPos.SetDestination(DefensiveTowerGameManager.us._ExitPos.position);
         }
+        // A boss's HP feeds the manager's boss bar.
+        if (id == 4)
+        {
+            DefensiveTowerGameManager.us.Bosshp = MonsterHP;
+        }
 
 
         // isDeath makes the kill count, list removal and wave check happen only once, even if

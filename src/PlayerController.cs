@@ -329,8 +329,11 @@ public class PlayerController : MonoBehaviour {
         if (pos != null)
             pos.name = pos.name.Replace("*", string.Empty);
         currentMonsterList.Remove(enemy.GetComponent<JJEnemyController>());
-        // Each death queues one respawn, so the population refills toward the current cap.
-        Invoke("GenerateEnemy", 2f);
+        // Each death queues respawns up to the current cap, so a raised cap grows the population.
+        for (int i = targetCreatMonsterNum_cur; i <= targetCreatMonsterNum_max; i++)
+        {
+            Invoke("GenerateEnemy", 2f);
+        }
 
     }
     /// <summary>

@@ -322,6 +322,7 @@ public class PlayerCtrl : MonoBehaviour
         GameObject bulletFollowObj = GameObject.Instantiate(bulletFollowPrefab, bulletPos.position, Quaternion.identity);
 
         BulletManager mgr = bulletFollowObj.GetComponent<BulletManager>();
+        int attack = hasWeapons[currWeaponIndex].attack; // 发射时的跟踪炮攻击力
         mgr.Init(npcTrans, 0, 0, (npcCtrl) => {
             if (hitMonsterEffcet1 != null)
             {
@@ -337,7 +338,7 @@ public class PlayerCtrl : MonoBehaviour
                 GameObject.Instantiate(hitMonsterEffcet, npcCtrl.transform.position, Quaternion.identity);
             }
 
-            npcCtrl.Hurt(hasWeapons[currWeaponIndex].attack);
+            npcCtrl.Hurt(attack);
         });
 
 

@@ -60,6 +60,7 @@ public class SniperMove : MonoBehaviour
                         move = true;
                         isMoving1 = false;
 
+                        distanceToTarget = Vector3.Distance(followTarget.position, Target_last.position);
                         StartCoroutine(Move());
                         _Timer = 0f;
                     }

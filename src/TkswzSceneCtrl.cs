@@ -114,9 +114,10 @@ public class TkswzSceneCtrl : MonoBehaviour
                 time = time < 0 ? 0 : time;
                 UISceneCommonView.m_UISceneCommonView.HPBar_Update(time / gameTimeLimit);
 
-                if (time <= 0)
+                if (time <= 0 && !isGameOver)
                 {
                     isGameOver = true;
+                    isSpawn = false;
                     UISceneCommonView.m_UISceneCommonView.LevelOverView_Show(true, Score);
                 }
                 nextCountDownTime = Time.time + countDownInverval;

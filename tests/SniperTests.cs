@@ -114,6 +114,23 @@ public class SniperTests : SceneTest
     }
 
     [Fact]
+    public void TenthKillRaisesTheCapAndRespawnsFillToIt()
+    {
+        Open("sniper");
+        Pc.positions = new GameObject[10];
+        for (int i = 0; i < 10; i++)
+        {
+            Pc.positions[i] = new GameObject("Point" + i);
+            Pc.positions[i].transform.position = new Vector3(i * 2f - 9f, 0f, 20f);
+        }
+        Pc.killNum = 9f;
+        Do("wait 5.1");
+        Assert.Equal(4, Pc.currentMonsterList.Count);
+        Do("key O", "wait 3.2");
+        Assert.Equal(9, Pc.currentMonsterList.Count);
+    }
+
+    [Fact]
     public void KillsMoveThePlayerAlongTheWaypointsThenWin()
     {
         Open("sniper");

@@ -38,6 +38,11 @@ public class TowerTests : SceneTest
         Do("wait 20");
         Assert.Single(Bosses());
         Assert.Equal(30, Gm.MonsterClone.Count);
+        Moveing boss = Bosses()[0];
+        Assert.Equal(700f, boss.MonsterHP);
+        boss.SetMonsterHP(350f);
+        Do("wait 0.1");
+        Assert.Equal(0.35f, Gm.BossHp.fillAmount, 3);
     }
 
     [Fact]
