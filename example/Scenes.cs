@@ -110,7 +110,7 @@ public static class Scenes
         return go.activeSelf ? "on" : "off";
     }
 
-    // J1, J2: the loading screen (typeID 0) and the gun-upgrade screen (typeID 1).
+    // The loading screen (typeID 0) and the gun-upgrade screen (typeID 1).
     private static void Loading(int typeID)
     {
         var go = Obj("ARManager", Vector3.zero);
@@ -233,7 +233,7 @@ public static class Scenes
         return go;
     }
 
-    // J3–J7: tower defence.
+    // Tower defence.
     private static void Tower()
     {
         var cam = MainCamera(new Vector3(0f, 1f, -14f));
@@ -314,7 +314,7 @@ public static class Scenes
         return go.AsPrefab();
     }
 
-    // J8–J10: zombies.
+    // Zombies.
     private static void Zombie()
     {
         var rig = Obj("CameraRig", new Vector3(0f, 1.6f, 0f));
@@ -355,7 +355,7 @@ public static class Scenes
             player.PlayerHp, player.TempZombie.Count, player.killNum, player.gameTime));
     }
 
-    // J11–J15: the sniper.
+    // The sniper.
     private static void Sniper()
     {
         var playerRoot = Obj("Player", Vector3.zero);
@@ -419,7 +419,7 @@ public static class Scenes
             playerRoot.transform.position, move._Length, jump.GetComponent<UILabel>().text));
     }
 
-    // J16–J19: the space shooter and the fish game share one scene, told apart by scene_type.
+    // The space shooter and the fish game share one scene, told apart by scene_type.
     private static void Space(Scene_TYPE type)
     {
         var cam = MainCamera(Vector3.zero);
@@ -534,7 +534,7 @@ public static class Scenes
         return string.Join(", ", lines);
     }
 
-    // J20: the Gradient mesh effect, on one element where it is on and one where it is off.
+    // The Gradient mesh effect, on one element where it is on and one where it is off.
     private static void GradientScene()
     {
         var title = Ui("Title").AddComponent<Gradient>();
@@ -550,7 +550,7 @@ public static class Scenes
         });
     }
 
-    // J21: MonsterControl's debug keys.
+    // MonsterControl's debug keys.
     private static void MonsterScene()
     {
         var go = Obj("Monster", Vector3.zero);
