@@ -19,14 +19,14 @@ public class Gradient : BaseMeshEffect
         {
             return;
         }
-        List<UIVertex> vertexLis = new List<UIVertex>();
-        vh.GetUIVertexStream(vertexLis);
+        List<UIVertex> vertexList = new List<UIVertex>();
+        vh.GetUIVertexStream(vertexList);
 
-        int count = vertexLis.Count;
-        ApplyGradient(vertexLis, 0, count);
+        int count = vertexList.Count;
+        ApplyGradient(vertexList, 0, count);
 
         vh.Clear();
-        vh.AddUIVertexTriangleStream(vertexLis);
+        vh.AddUIVertexTriangleStream(vertexList);
     }
 
     private void ApplyGradient(List<UIVertex> vertexList, int start, int end)

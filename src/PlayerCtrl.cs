@@ -46,9 +46,9 @@ public class PlayerCtrl : MonoBehaviour
     private int currWeaponIndex;
     private Weapon[] hasWeapons;
 
-    private const float swicthGunCD = 10f;
-    private float sceondGunBeginTime;
-    private float sceondGunDuration = 5f;
+    private const float switchGunCD = 10f;
+    private float secondGunBeginTime;
+    private float secondGunDuration = 5f;
 
     private TweenAlpha hitHpShow;
     private TweenAlpha hitHpShow1;
@@ -77,7 +77,7 @@ public class PlayerCtrl : MonoBehaviour
                 hasWeapons[1] = new Weapon(2, 150, 1, 10, bulletFollowPrefab, false);
 
                 UISceneCommonView.m_UISceneCommonView.AddHPSkill_Init(ShieldCD);
-                UISceneCommonView.m_UISceneCommonView.SwitchGunSkill_Init(swicthGunCD);
+                UISceneCommonView.m_UISceneCommonView.SwitchGunSkill_Init(switchGunCD);
 
                 TkswzSceneCtrl.Instance.OnChangeLevel += OnOnChangeLevel;
 
@@ -103,7 +103,7 @@ public class PlayerCtrl : MonoBehaviour
 
         if (currWeaponIndex == 1)
         {
-            if (Time.time > sceondGunBeginTime + sceondGunDuration)
+            if (Time.time > secondGunBeginTime + secondGunDuration)
             {
                 SwitchGun(true);
             }
@@ -180,7 +180,7 @@ public class PlayerCtrl : MonoBehaviour
         msZX.ChangeGun(currWeaponIndex);
         if (currWeaponIndex == 1)
         {
-            sceondGunBeginTime = Time.time;
+            secondGunBeginTime = Time.time;
         }
 
         hasWeapons[currWeaponIndex].Active();

@@ -13,9 +13,9 @@ public class TK_WavesView : MonoBehaviour
     /// </summary>
     public void Show()
     {
-        var rawImageAniamtion = GetUsableRawImageAnimation();
-        rawImageAniamtion.rectrans.anchoredPosition = new Vector2(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-200, 200));
-        rawImageAniamtion.Play();
+        var rawImageAnimation = GetUsableRawImageAnimation();
+        rawImageAnimation.rectrans.anchoredPosition = new Vector2(UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-200, 200));
+        rawImageAnimation.Play();
     }
 
     /// <summary>

@@ -44,7 +44,7 @@ public class TkswzSceneCtrl : MonoBehaviour
     /// </summary>
     private const float gameTimeLimit = 180f;
     private float nextCountDownTime;
-    private float countDownInverval = 1f;
+    private float countDownInterval = 1f;
 
     private int maxNPCCount = 10;
     /// <summary>
@@ -120,7 +120,7 @@ public class TkswzSceneCtrl : MonoBehaviour
                     isSpawn = false;
                     UISceneCommonView.m_UISceneCommonView.LevelOverView_Show(true, Score);
                 }
-                nextCountDownTime = Time.time + countDownInverval;
+                nextCountDownTime = Time.time + countDownInterval;
             }
         }
         SpawnNpc();
@@ -252,7 +252,7 @@ public class TkswzSceneCtrl : MonoBehaviour
                 break;
             case Scene_TYPE.fish:
                 AudioPlayController.audioManager.PlayAudio(19);
-                UITipView.Instace.ShowGetGold(npcCtrl.transform.position, npcCtrl.MaxHP, () => {
+                UITipView.Instance.ShowGetGold(npcCtrl.transform.position, npcCtrl.MaxHP, () => {
                     UISceneCommonView.m_UISceneCommonView.Score_Update(Score);
                 });
                 break;
@@ -265,7 +265,7 @@ public class TkswzSceneCtrl : MonoBehaviour
         // 修改顶部UI
         UISceneCommonView.m_UISceneCommonView.KilledCount_SetGoalKillCount(0);
 
-        UGUICamera.Instacne.gameObject.SetActive(false);
+        UGUICamera.Instance.gameObject.SetActive(false);
         UICamera.currentCamera.gameObject.SetActive(false);
         Camera.main.clearFlags = CameraClearFlags.Skybox;
 
@@ -285,7 +285,7 @@ public class TkswzSceneCtrl : MonoBehaviour
             {
                 onComplete();
             }
-            UGUICamera.Instacne.gameObject.SetActive(true);
+            UGUICamera.Instance.gameObject.SetActive(true);
             UICamera.currentCamera.gameObject.SetActive(true);
             motionBlur.enabled = false;
         });

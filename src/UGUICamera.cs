@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class UGUICamera : MonoBehaviour 
 {
-    public static UGUICamera Instacne;
+    public static UGUICamera Instance;
 
     private void Awake()
     {
-        Instacne = this;
+        Instance = this;
         this.Camera = GetComponent<Camera>();
     }
 

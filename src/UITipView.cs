@@ -7,13 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 public class UITipView : MonoBehaviour
 {
-    public static UITipView Instace;
+    public static UITipView Instance;
 
     public UIGoldTipView goldPrefab;
 
     private void Awake()
     {
-        Instace = this;
+        Instance = this;
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ public class UITipView : MonoBehaviour
         UIGoldTipView tip = Instantiate(goldPrefab, transform);
         Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos);
         screenPos.z = 0;
-        tip.transform.position = UGUICamera.Instacne.Camera.ScreenToWorldPoint(screenPos);
+        tip.transform.position = UGUICamera.Instance.Camera.ScreenToWorldPoint(screenPos);
         tip.GetComponent<Text>().text = "+" + gold;
         tip.Init(go => {
             if (onReach != null)

@@ -23,7 +23,7 @@ public class Weapon
     /// <summary>
     /// 弹夹最大容量。
     /// </summary>
-    private int maxBulletCout;
+    private int maxBulletCount;
     /// <summary>
     /// 弹夹中的子弹数量。
     /// </summary>
@@ -45,12 +45,12 @@ public class Weapon
 
     private bool isRayCast;
 
-    public Weapon(int id, int attack, float shootSpeed, int maxBulletCout, GameObject bulletPrefab, bool isRayCast = true)
+    public Weapon(int id, int attack, float shootSpeed, int maxBulletCount, GameObject bulletPrefab, bool isRayCast = true)
     {
         this.id = id;
         this.attack = attack;
         this.shootSpeed = shootSpeed;
-        this.currBulletCount = this.maxBulletCout = maxBulletCout;
+        this.currBulletCount = this.maxBulletCount = maxBulletCount;
         this.bulletPrefab = bulletPrefab;
         this.isRayCast = isRayCast;
 
@@ -63,7 +63,7 @@ public class Weapon
     /// </summary>
     public void Active()
     {
-        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCout);
+        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCount);
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ public class Weapon
             return;
         }
         currBulletCount--;
-        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCout);
+        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCount);
         
         if (isRayCast) 
         {
@@ -100,7 +100,7 @@ public class Weapon
     /// </summary>
     public void Cock()
     {
-        currBulletCount = maxBulletCout;
-        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCout);
+        currBulletCount = maxBulletCount;
+        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCount);
     }
 }
