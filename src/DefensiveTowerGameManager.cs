@@ -38,7 +38,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
     public bool WaveAdd;           //怪死
     public Animator WaveAnimation;     //UI回合波数动画
     public float InterludeDelay;       //间歇怪时间
-    public bool Shenmegui;
+    public bool WaveBannerDone;
 
     private int _monsterDegree; //怪物一波中的数量
     public Text CheckPoint;       //上下回合波数提示
@@ -128,7 +128,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
         WaveNum = 1;
         WaveAdd = false;
         WaveAnimation.SetBool("Delay", true);
-        Shenmegui = false;
+        WaveBannerDone = false;
         IsOver = false;
         _BossAttack = 10f;
         _BossHp = 500f;
@@ -323,9 +323,9 @@ public class DefensiveTowerGameManager : MonoBehaviour
         /// </summary>
         if (!IsOver)
         {
-            // Shenmegui is raised by an animation event in ListenerAnimator and consumed here once
+            // WaveBannerDone is raised by an animation event in ListenerAnimator and consumed here once
             // to start a wave. The first spawn tick comes after 0.2 s, then one every 7 s.
-            if (Shenmegui)
+            if (WaveBannerDone)
             {
                 WaveAnimation.SetBool("Delay", false);
                 _MonsterAttack += 1;
@@ -337,7 +337,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
                 }
                 CurWave.text = WaveNum.ToString();
                 InvokeRepeating("JustCreat", 0.2f, 7f);
-                Shenmegui = false;
+                WaveBannerDone = false;
                 WaveAdd = false;
                 UISceneCommonView.m_UISceneCommonView.KilledCount_Update(WaveNum); // 数量
                 print(WaveNum + " / " + 20);

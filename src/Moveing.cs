@@ -161,8 +161,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _Vagle = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    gameObject.transform.LookAt(_Vagle);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     RemoteAttack = true;
                 }
@@ -172,8 +172,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _Vagle = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    gameObject.transform.LookAt(_Vagle);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     ShortAttack = true;
                 }
@@ -183,8 +183,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _Vagle = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    gameObject.transform.LookAt(_Vagle);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     ShortAttack1 = true;
                 }
@@ -195,8 +195,8 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _Vagle = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
-                    gameObject.transform.LookAt(_Vagle);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     BigBossAttack = true;
                 }

@@ -654,9 +654,9 @@ public class PlayerController : MonoBehaviour {
             return;
         }
         ReciveBluetooth.Instance.Hit();
-        int aa = Random.Range(0, 10);
+        int roll = Random.Range(0, 10);
         // Shake and sound play only on rolls 8 or 9, about one hit in five.
-        if (aa > 7)
+        if (roll > 7)
         {
             AudioPlayController.audioManager.PlayAudio(0);
             iTween.ShakePosition(Camera.main.gameObject, Vector3.up, 1f);

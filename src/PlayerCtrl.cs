@@ -132,11 +132,11 @@ public class PlayerCtrl : MonoBehaviour
 
             ReciveBluetooth.Instance.Hit();
 
-            int toggle = UnityEngine.Random.Range(0, 10);
-            if (toggle > 7)
+            int roll = UnityEngine.Random.Range(0, 10);
+            if (roll > 7)
             {
-                int q_index = UnityEngine.Random.Range(0, breakTexList.Length);
-                hitHpShow1.GetComponent<UITexture>().mainTexture = breakTexList[q_index];
+                int texIndex = UnityEngine.Random.Range(0, breakTexList.Length);
+                hitHpShow1.GetComponent<UITexture>().mainTexture = breakTexList[texIndex];
                 hitHpShow1.ResetToBeginning();
                 hitHpShow1.enabled = true;
 
@@ -287,10 +287,10 @@ public class PlayerCtrl : MonoBehaviour
                 {
                     GameObject hitInstance = GameObject.Instantiate(hitMonsterEffcet1, hit.collider.transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 360f)));
 
-                    Vector3 result2 = Camera.main.WorldToScreenPoint(hit.collider.transform.position);
-                    Vector3 result3 = uCamera.ScreenToWorldPoint(result2);
-                    result3.z = 0f;
-                    hitInstance.transform.position = result3;
+                    Vector3 screenPos = Camera.main.WorldToScreenPoint(hit.collider.transform.position);
+                    Vector3 uiPos = uCamera.ScreenToWorldPoint(screenPos);
+                    uiPos.z = 0f;
+                    hitInstance.transform.position = uiPos;
                 }
                 else
                 {
@@ -328,10 +328,10 @@ public class PlayerCtrl : MonoBehaviour
             {
                 GameObject hitInstance = GameObject.Instantiate(hitMonsterEffcet1, npcCtrl.transform.position, Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 360f)));
 
-                Vector3 result2 = Camera.main.WorldToScreenPoint(npcCtrl.transform.position);
-                Vector3 result3 = uCamera.ScreenToWorldPoint(result2);
-                result3.z = 0f;
-                hitInstance.transform.position = result3;
+                Vector3 screenPos = Camera.main.WorldToScreenPoint(npcCtrl.transform.position);
+                Vector3 uiPos = uCamera.ScreenToWorldPoint(screenPos);
+                uiPos.z = 0f;
+                hitInstance.transform.position = uiPos;
             }
             else
             {

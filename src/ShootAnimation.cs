@@ -15,8 +15,8 @@ public class ShootAnimation : MonoBehaviour {
 	/// </summary>
 	public void Show()
     {
-        int s = Random.Range(0, 100);
-        if (s>80)
+        int roll = Random.Range(0, 100);
+        if (roll>80)
         {
             PlayerController.m_PlayerController.Hitby(20);
         }
