@@ -369,7 +369,6 @@ public static class Scenes
         Common(cam.transform);
 
         var uiRoot = Ui("UIRoot");
-        uiRoot.AddComponent<UIRoot>();
         var uiCam = Obj("NGUICamera", new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
         uiCam.orthographic = true;
         var pc = uiRoot.AddComponent<PlayerController>();

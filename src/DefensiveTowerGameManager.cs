@@ -177,7 +177,6 @@ public class DefensiveTowerGameManager : MonoBehaviour
             {
                 int _randomMonster = Random.Range(0, Monsters.Length);
                 GameObject _monster = Instantiate(Monsters[_randomMonster], MonsterCreat[i].position, Quaternion.identity);
-                int _type = _monster.GetComponent<Moveing>().id;
 
                 MonsterClone.Add(_monster);
                 _monster.transform.SetParent(MonsterCreat[i]);

@@ -69,7 +69,6 @@ public class PlayerController : MonoBehaviour {
         m_PlayerController = this;
         hitHpShow1 = GameObject.Find("hpDemage1").GetComponent<TweenAlpha>();
         hitHpShow = GameObject.Find("hpDemage").GetComponent<TweenAlpha>();
-        UIRoot uiroot = GetComponent<UIRoot>();
 
 
         startTime = Time.time;
@@ -548,9 +547,6 @@ public class PlayerController : MonoBehaviour {
     private void SetTime(float value)
     {
         time = value;
-        // minute and second are worked out but not used; for 125 s they would be 2 and 5.
-        int minute = (int)(value / 60);
-        int second = (int)(value % 60);
 
         if (value <= 0)
         {
@@ -594,11 +590,11 @@ public class PlayerController : MonoBehaviour {
     {
         if(gun_type==GUN_TYPE.smallgun)
         {
-           UISceneCommonView.m_UISceneCommonView. BulletCount_Update((float)firstAmmo_cur / (float)firstAmmo_max);
+           UISceneCommonView.m_UISceneCommonView. BulletCount_Update((float)firstAmmo_cur / firstAmmo_max);
         }
         else
         {
-            UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)secondAmmo_cur / (float)secondAmmo_max);
+            UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)secondAmmo_cur / secondAmmo_max);
         }
     }
 

@@ -147,7 +147,7 @@ public class PlayerCtrl : MonoBehaviour
             hitHpShow.ResetToBeginning();
             hitHpShow.enabled = true;
 
-            UISceneCommonView.m_UISceneCommonView.HPBar_Update((float)currHP / (float)maxHP);
+            UISceneCommonView.m_UISceneCommonView.HPBar_Update((float)currHP / maxHP);
             if (currHP == 0)
             {
                 TkswzSceneCtrl.Instance.isGameOver = true;
@@ -228,7 +228,7 @@ public class PlayerCtrl : MonoBehaviour
         {
             currHP += (int)(maxHP * 0.1f);
             currHP = currHP > maxHP ? maxHP : currHP;
-            UISceneCommonView.m_UISceneCommonView.HPBar_Update((float)currHP / (float)maxHP);
+            UISceneCommonView.m_UISceneCommonView.HPBar_Update((float)currHP / maxHP);
         }
     }
 

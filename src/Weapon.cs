@@ -63,7 +63,7 @@ public class Weapon
     /// </summary>
     public void Active()
     {
-        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCount);
+        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / maxBulletCount);
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ public class Weapon
             return;
         }
         currBulletCount--;
-        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCount);
+        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / maxBulletCount);
         
         if (isRayCast) 
         {
@@ -101,6 +101,6 @@ public class Weapon
     public void Cock()
     {
         currBulletCount = maxBulletCount;
-        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / (float)maxBulletCount);
+        UISceneCommonView.m_UISceneCommonView.BulletCount_Update((float)currBulletCount / maxBulletCount);
     }
 }

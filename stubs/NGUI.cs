@@ -28,10 +28,6 @@ public class UISlider : MonoBehaviour
     public float value;
 }
 
-public class UIRoot : MonoBehaviour
-{
-}
-
 /// <summary>An event camera; the last one woken is the current camera.</summary>
 public class UICamera : MonoBehaviour
 {
