@@ -58,7 +58,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
     public AudioClip[] _audioList; //定义音乐列表
     public AudioSource _audio;     //获取父物体上挂载的音乐
     public Image BossHp;        //BossHpbar
-    public float Bosshp;        //Boss当前血量，由Boss的Moveing每帧写入
+    public float BossCurrentHp; //Boss当前血量，由Boss的Moveing每帧写入
 
 
     //子弹数量管理，射线检测判定
@@ -300,7 +300,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
 
         //血量
 
-        BossHp.fillAmount = Bosshp / 1000;
+        BossHp.fillAmount = BossCurrentHp / 1000;
         // Both bars assume a maximum of 1000, e.g. HP 250 → 0.25.
         TowerHp.fillAmount = HeadTowerHp / 1000;
 

@@ -66,7 +66,7 @@ public class Moveing : MonoBehaviour
         // A boss's HP feeds the manager's boss bar.
         if (id == 4)
         {
-            DefensiveTowerGameManager.us.Bosshp = MonsterHP;
+            DefensiveTowerGameManager.us.BossCurrentHp = MonsterHP;
         }
 
 

@@ -269,12 +269,12 @@ public class PlayerController : MonoBehaviour {
             // A trailing "*" in the name marks the point as occupied. GetFirstPOS skips such
             // points, and EnemyWillDestory removes the mark.
             pos.name = pos.name + "*";
-            GameObject jj = Instantiate(jjEnemy[Random.Range(0, jjEnemy.Length)], pos.transform.position, Quaternion.identity);
+            GameObject enemy = Instantiate(jjEnemy[Random.Range(0, jjEnemy.Length)], pos.transform.position, Quaternion.identity);
 
-            JJEnemyController JJ = jj.GetComponent<JJEnemyController>();
-            currentMonsterList.Add(JJ);
-            JJ.player = this;
-            JJ.pos = pos;
+            JJEnemyController enemyCon = enemy.GetComponent<JJEnemyController>();
+            currentMonsterList.Add(enemyCon);
+            enemyCon.player = this;
+            enemyCon.pos = pos;
 
             targetCreatMonsterNum_cur++;
         }
