@@ -198,7 +198,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
                 GameObject _monsterBossEff = Instantiate(MonsterEff[1], BossPostion[_bossPointDegree].position, Quaternion.identity);
                 // This fill is read from the prefab's HP before SetMonsterHP overwrites it.
                 BossHp.fillAmount = boss.GetComponent<Moveing>().MonsterHP;
-                // Boss attack is 300 + 200n, e.g. tick 4 → 1100; HP is _BossHp, 500 plus 200 on waves 10, 15 and 20.
+                // Boss attack is 300 + 200n, e.g. tick 4 → 1100; HP is _BossHp, 500 plus 200 on
+                // waves 10, 15 and 20.
                 boss.GetComponent<Moveing>().SetmonsterAttack(300 + _monsterDegree * 200);
                 boss.GetComponent<Moveing>().SetMonsterHP(_BossHp);
                 Destroy(_monsterBossEff, 2);
@@ -322,8 +323,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
         /// </summary>
         if (!IsOver)
         {
-            // WaveBannerDone is raised by an animation event in ListenerAnimator and consumed here once
-            // to start a wave. The first spawn tick comes after 0.2 s, then one every 7 s.
+            // WaveBannerDone is raised by an animation event in ListenerAnimator and consumed here
+            // once to start a wave. The first spawn tick comes after 0.2 s, then one every 7 s.
             if (WaveBannerDone)
             {
                 WaveAnimation.SetBool("Delay", false);
