@@ -282,9 +282,8 @@ public static class Scenes
         gm.WaveAnimation = banner.AddComponent<Animator>();
         gm.WaveAnimation.AddEvent("Delay", "JustCreatMonster", 2f);
 
-        // A screen-space canvas element: its world coordinates are its pixel, here the centre.
-        gm.Aimpos = Ui("Aimpos").transform;
-        gm.Aimpos.position = new Vector3(cam.pixelWidth / 2f, cam.pixelHeight / 2f, 0f);
+        // The bullet-trajectory point: 5 units ahead of the camera, turning with it.
+        gm.Aimpos = Obj("Aimpos", new Vector3(0f, 0f, 5f), cam.transform).transform;
         gm._cam = cam;
         gm.NPCMask = 1 << NpcLayer;
 
