@@ -57,7 +57,7 @@ public class Gradient : BaseMeshEffect
         for (int i = start; i < end; i++)
         {
             UIVertex vertex = vertexList[i];
-            vertex.color = Color32.Lerp(bottomColor, topColor, (vertex.position.y - bottomY) / uiElementHeight);
+            vertex.color = Color32.Lerp(bottomColor, topColor, uiElementHeight > 0f ? (vertex.position.y - bottomY) / uiElementHeight : 0f);
             vertexList[i] = vertex;
         }
     }
