@@ -56,11 +56,11 @@ public class Bullet : MonoBehaviour
         }
         if (other.gameObject.tag == "Player" && id == 2)
         {
-            DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[12]);
+            DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[12]);
             // Tower damage is 10 × bullet Aggressivity × manager Aggressivity / 22, e.g. 11 and 2
             // → 10 HP.
-            DefensiveTowerGameManager.us.HeadTowerHp = DefensiveTowerGameManager.us.HeadTowerHp - 10 * Aggressivity * DefensiveTowerGameManager.us.Aggressivity / 22f;
-            print(DefensiveTowerGameManager.us.HeadTowerHp);
+            DefensiveTowerGameManager.Instance.HeadTowerHp = DefensiveTowerGameManager.Instance.HeadTowerHp - 10 * Aggressivity * DefensiveTowerGameManager.Instance.Aggressivity / 22f;
+            print(DefensiveTowerGameManager.Instance.HeadTowerHp);
             Destroy(gameObject);
         }
 

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Vuforia;
 
 /// <summary>
-/// Single scene manager reached through the static us. It owns waves, tower HP, ammo, score and
-/// tower skills.
+/// Single scene manager reached through the static Instance. It owns waves, tower HP, ammo, score
+/// and tower skills.
 /// </summary>
 public class DefensiveTowerGameManager : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class DefensiveTowerGameManager : MonoBehaviour
     public GameObject[] Monsters;    //定义怪物的种类
     public Transform _ExitPos;    //定义出口
 
-    public static DefensiveTowerGameManager us;    //!!!!!!!!!!!!!!!!!!!!!!!不要轻易修改公共管理类
+    public static DefensiveTowerGameManager Instance;    //!!!!!!!!!!!!!!!!!!!!!!!不要轻易修改公共管理类
     //总司令管理
     public List<GameObject> MonsterClone = new List<GameObject>(); //用于存储克隆怪物
     public Image TowerHp;  //总司令血量bar
@@ -112,8 +112,9 @@ public class DefensiveTowerGameManager : MonoBehaviour
     private int Defense_Coefficient = 10;
     private void Awake()
     {
-        // Set in Awake so monsters and bullets that read us in their own Start or Update find it.
-        us = this;
+        // Set in Awake so monsters and bullets that read Instance in their own Start or Update find
+        // it.
+        Instance = this;
     }
     // Use this for initialization
     IEnumerator Start()

@@ -9,7 +9,7 @@ public class ListenerAnimator : MonoBehaviour
     {
         // Animation event. It sets the flag the manager consumes in its next Update to start the
         // wave.
-        DefensiveTowerGameManager.us.WaveBannerDone = true;
+        DefensiveTowerGameManager.Instance.WaveBannerDone = true;
     }
 
 }

@@ -52,7 +52,7 @@ public class Moveing : MonoBehaviour
         ShortMonster = GetComponent<Animator>();
         rigi = gameObject.GetComponent<Rigidbody>();
         _MonsterPos = GetComponent<NavMeshAgent>();
-        print(DefensiveTowerGameManager.us._ExitPos.position);
+        print(DefensiveTowerGameManager.Instance._ExitPos.position);
     }
 
     void Update()
@@ -61,12 +61,12 @@ public class Moveing : MonoBehaviour
         // off on arrival and on death.
         if (_MonsterPos.enabled)
         {
-            _MonsterPos.SetDestination(DefensiveTowerGameManager.us._ExitPos.position);
+            _MonsterPos.SetDestination(DefensiveTowerGameManager.Instance._ExitPos.position);
         }
         // A boss's HP feeds the manager's boss bar.
         if (id == 4)
         {
-            DefensiveTowerGameManager.us.BossCurrentHp = MonsterHP;
+            DefensiveTowerGameManager.Instance.BossCurrentHp = MonsterHP;
         }
 
 
@@ -75,19 +75,19 @@ public class Moveing : MonoBehaviour
         if (MonsterHP <= 0 && !isDeath)
         {
             MonsterHP = 0;
-            DefensiveTowerGameManager.us.RemoveTargetFormTaList(gameObject);
-            DefensiveTowerGameManager.us.MonsterClone.Remove(gameObject);
+            DefensiveTowerGameManager.Instance.RemoveTargetFormTaList(gameObject);
+            DefensiveTowerGameManager.Instance.MonsterClone.Remove(gameObject);
 
             // The last living monster ends the wave: WaveNum goes up and WaveAdd starts the wave
             // banner.
-            if (DefensiveTowerGameManager.us.MonsterClone.Count <= 0)
+            if (DefensiveTowerGameManager.Instance.MonsterClone.Count <= 0)
             {
-                DefensiveTowerGameManager.us.WaveNum += 1;
-                DefensiveTowerGameManager.us.WaveAdd = true;
+                DefensiveTowerGameManager.Instance.WaveNum += 1;
+                DefensiveTowerGameManager.Instance.WaveAdd = true;
             }
             ShortMonster.SetTrigger("Die");
 
-            DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[15]);
+            DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[15]);
             isDeath = true;
             _MonsterPos.enabled = false;
             return;
@@ -104,7 +104,7 @@ public class Moveing : MonoBehaviour
             if (Timer > 4f)
             {
 
-                DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[13]);
+                DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[13]);
                 ShortMonster.SetTrigger("Attack");
                 Timer = 0;
             }
@@ -117,7 +117,7 @@ public class Moveing : MonoBehaviour
             ShortTimer += Time.deltaTime;
             if (ShortTimer > 3f)
             {
-                DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[13]);
+                DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[13]);
                 ShortMonster.SetTrigger("Attack");
                 ShortTimer = 0;
             }
@@ -127,7 +127,7 @@ public class Moveing : MonoBehaviour
             ShortTimer1 += Time.deltaTime;
             if (ShortTimer1 > 3f)
             {
-                DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[13]);
+                DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[13]);
                 ShortMonster.SetTrigger("Attack");
                 ShortTimer1 = 0;
             }
@@ -141,7 +141,7 @@ public class Moveing : MonoBehaviour
             BigBossTimer += Time.deltaTime;
             if (BigBossTimer > 4f)
             {
-                DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[13]);
+                DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[13]);
                 ShortMonster.SetTrigger("Attack");
                 BigBossTimer = 0;
             }
@@ -161,7 +161,7 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.Instance._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.Instance._ExitPos.position.z);
                     gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     RemoteAttack = true;
@@ -172,7 +172,7 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.Instance._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.Instance._ExitPos.position.z);
                     gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     ShortAttack = true;
@@ -183,7 +183,7 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.Instance._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.Instance._ExitPos.position.z);
                     gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     ShortAttack1 = true;
@@ -195,7 +195,7 @@ public class Moveing : MonoBehaviour
                 {
                     _MonsterPos.enabled = false;
                     gameObject.AddComponent<NavMeshObstacle>();
-                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.us._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.us._ExitPos.position.z);
+                    Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.Instance._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.Instance._ExitPos.position.z);
                     gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
                     BigBossAttack = true;
@@ -216,9 +216,9 @@ public class Moveing : MonoBehaviour
         // The projectile homes on _ExitPos and is parented under it, so its transform follows that
         // object.
         GameObject _FireArrow = Instantiate(AttackPrefab, AttakPos.position, AttakPos.rotation);
-        _FireArrow.GetComponent<Bullet>().SetTarget(DefensiveTowerGameManager.us._ExitPos);
-        GameObject _effAim = Instantiate(effAim, DefensiveTowerGameManager.us._ExitPos.position, Quaternion.identity);
-        _FireArrow.transform.SetParent(DefensiveTowerGameManager.us._ExitPos);
+        _FireArrow.GetComponent<Bullet>().SetTarget(DefensiveTowerGameManager.Instance._ExitPos);
+        GameObject _effAim = Instantiate(effAim, DefensiveTowerGameManager.Instance._ExitPos.position, Quaternion.identity);
+        _FireArrow.transform.SetParent(DefensiveTowerGameManager.Instance._ExitPos);
         print("sdasdsa");
         Destroy(_effAim, 2);
     }
@@ -232,7 +232,7 @@ public class Moveing : MonoBehaviour
         // ~FreezePositionY freezes X and Z position and all rotation but leaves Y free, so the
         // body can sink.
         rigi.constraints = ~RigidbodyConstraints.FreezePositionY;
-        DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[1]);
+        DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[1]);
         Destroy(gameObject, 3f);
     }
     /// <summary>
@@ -242,8 +242,8 @@ public class Moveing : MonoBehaviour
     {
         // Same formula as a ranged hit: 10 × attack × manager Aggressivity / 22, e.g. attack 11
         // with Aggressivity 2 → 10 HP.
-        DefensiveTowerGameManager.us.HeadTowerHp = DefensiveTowerGameManager.us.HeadTowerHp - 10 * _monsterAttack * DefensiveTowerGameManager.us.Aggressivity / 22f;
-        DefensiveTowerGameManager.us._audio.PlayOneShot(DefensiveTowerGameManager.us._audioList[12]);
+        DefensiveTowerGameManager.Instance.HeadTowerHp = DefensiveTowerGameManager.Instance.HeadTowerHp - 10 * _monsterAttack * DefensiveTowerGameManager.Instance.Aggressivity / 22f;
+        DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[12]);
         // Flashes the shared material red with zero alpha, and Rest_Color restores it 1 s later.
         Shuijing.color = new Color(1, 0, 0, 0);
         Invoke("Rest_Color", 1f);

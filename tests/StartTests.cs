@@ -13,7 +13,7 @@ public class StartTests : SceneTest
         Assert.InRange(ar.us.value, 0.3f, 0.7f);
         Do("wait 2");
         Assert.Equal("tower", Scenes.current);
-        Assert.NotNull(DefensiveTowerGameManager.us);
+        Assert.NotNull(DefensiveTowerGameManager.Instance);
     }
 
     [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 public class TowerTests : SceneTest
 {
-    private static DefensiveTowerGameManager Gm { get { return DefensiveTowerGameManager.us; } }
+    private static DefensiveTowerGameManager Gm { get { return DefensiveTowerGameManager.Instance; } }
 
     private static Moveing[] Bosses()
     {
