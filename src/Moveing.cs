@@ -21,12 +21,12 @@ public class Moveing : MonoBehaviour
     private bool ShortAttack; //近战怪频率开关
     private Transform target; //代表这方
     private bool RemoteAttack; //  远程怪物开关
-    private bool ShortAttack1; //自爆怪开关
+    private bool SelfDestructAttack; //自爆怪开关
     private bool BigBossAttack;  //开关
     public Transform AttakPos;
 
     private float ShortTimer;
-    private float ShortTimer1;
+    private float SelfDestructTimer;
     private float BigBossTimer;
     private Rigidbody rigi;
     private bool isDeath;
@@ -122,14 +122,14 @@ public class Moveing : MonoBehaviour
                 ShortTimer = 0;
             }
         }
-        if (ShortAttack1)
+        if (SelfDestructAttack)
         {
-            ShortTimer1 += Time.deltaTime;
-            if (ShortTimer1 > 3f)
+            SelfDestructTimer += Time.deltaTime;
+            if (SelfDestructTimer > 3f)
             {
                 DefensiveTowerGameManager.Instance._audio.PlayOneShot(DefensiveTowerGameManager.Instance._audioList[13]);
                 ShortMonster.SetTrigger("Attack");
-                ShortTimer1 = 0;
+                SelfDestructTimer = 0;
             }
         }
 
@@ -186,7 +186,7 @@ public class Moveing : MonoBehaviour
                     Vector3 _lookPos = new Vector3(DefensiveTowerGameManager.Instance._ExitPos.position.x, transform.position.y, DefensiveTowerGameManager.Instance._ExitPos.position.z);
                     gameObject.transform.LookAt(_lookPos);
                     ShortMonster.SetBool("Idle", true);
-                    ShortAttack1 = true;
+                    SelfDestructAttack = true;
                 }
                 break;
 
