@@ -9,7 +9,7 @@ public class ARManager : MonoBehaviour
     public GameObject uplevel_ui1;
     public AudioClip[] allAudio;
     private AsyncOperation async;
-    private int process;
+    private int percent;
     public GameObject loadUI;
     public UISlider us;
     public int typeID;
@@ -61,8 +61,8 @@ public class ARManager : MonoBehaviour
         {
             // Progress is cut to a whole percent before it drives the slider, e.g. 0.456 → 45 →
             // 0.45.
-            process = (int)(async.progress * 100);
-            us.value = process / 100f;
+            percent = (int)(async.progress * 100);
+            us.value = percent / 100f;
         }
     }
 
