@@ -258,8 +258,8 @@ public class DefensiveTowerGameManager : MonoBehaviour
             _audio.PlayOneShot(_audioList[0]);
             Bulletnum--;
             // 射线轨迹的优化，因为由世界坐标转化到屏幕坐标和屏幕转世界坐标存在误差，因为猜思考过射线往上微调，但是管理效果不佳，故进行优化
-            Vector3 _v3 = _cam.WorldToScreenPoint(Aimpos.position);
-            Ray ray = _cam.ScreenPointToRay(_v3);
+            Vector3 _aimScreenPos = _cam.WorldToScreenPoint(Aimpos.position);
+            Ray ray = _cam.ScreenPointToRay(_aimScreenPos);
             RaycastHit _hitInfo;
 
             // Only layers in NPCMask count, and the hit must also carry the Monster tag. Each hit
